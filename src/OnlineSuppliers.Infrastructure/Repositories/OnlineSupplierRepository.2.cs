@@ -1,0 +1,59 @@
+using Dapper;
+using Devart.Data.PostgreSql;
+using SelroTro.MotoDB;
+using OnlineSuppliers.Structures.Interfaces;
+using OnlineSuppliers.Structures.Models;
+using System.Linq;
+
+namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
+{
+    public partial class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
+    {
+
+        public OnlineSupplierDBO[] GetListOfSuppliersByArticleMapping(int[] articlesId)
+        {
+            var articlesIdString = string.Join(",", articlesId);
+            string sql = $@"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
+                                    d.skladaj_zamowienie, d.dostawa_online_adresy, dos_id,
+                                    d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet, dam.art_id, 
+									d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
+                                FROM mbiz.kontrahent as k 
+                                JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id
+                                JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id
+								join mbiz.df_artykul_mapowanie dam on dam.kontr_id  = k.kontr_id
+                                WHERE d.interfejs_id IS NOT null and dam.art_id in (" + articlesIdString + @")
+                                union 
+                                select d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
+                                    d.skladaj_zamowienie, d.dostawa_online_adresy, dos_id,
+                                    d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet, 0, 
+									d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
+                                FROM mbiz.kontrahent as k 
+                                JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id
+                                JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id
+                                WHERE d.interfejs_id IS NOT null and ( doi.interfejs_id = 8)";
+
+            using (PgSqlConnection dbConnection = new SVDBManager().GetConnectionPostG())
+            {
+                return dbConnection.Query<dynamic>(sql)
+                    .Select(z => new OnlineSupplierDBO(
+                        z.kontr_id,
+                        z.interfejs_id,
+                        z.nazwa,
+                        z.skrot,
+                        z.nazwa_interfejsu,
+                        z.aktywny == "T",
+                        z.sprawdzaj_stan_cene == "T",
+                        z.pobierz_dokumenty == "T",
+                        z.skladaj_zamowienie == "T",
+                        z.skladaj_zamowienia_automatycznie == "T",
+                        z.zamowienia_automatyczne_priorytet,
+                        z.dostawa_online_adresy,
+                        z.getfile_url,
+                        z.getfile_name,
+                        z.getfile_login,
+                        z.getfile_password,
+                        z.dos_id)).ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Devart.Data.PostgreSql;
+using OnlineSuppliers.Structures.Interfaces;
+using OnlineSuppliers.Structures.Models;
+using Dapper;
+using System.Linq;
+using SelroTro.MotoDB;
+
+namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
+{
+    public partial class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
+    {
+        public OnlineSupplierDBO[] GetListOfSuppliers()
+        {
+            string sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
+                                    d.skladaj_zamowienie, d.dostawa_online_adresy, dos_id,
+                                    d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet,
+									d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
+                                FROM mbiz.kontrahent as k 
+                                JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id
+                                JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id
+                                WHERE d.interfejs_id IS NOT NULL";
+
+            using (PgSqlConnection conn = new SVDBManager().GetConnectionPostG())
+            {
+                return conn.Query(sql).Select(z => new OnlineSupplierDBO(z.kontr_id, z.interfejs_id, z.nazwa, z.skrot, z.nazwa_interfejsu, z.aktywny == "T", z.sprawdzaj_stan_cene == "T", z.pobierz_dokumenty == "T", z.skladaj_zamowienie == "T", z.skladaj_zamowienia_automatycznie == "T", z.zamowienia_automatyczne_priorytet, z.dostawa_online_adresy, z.getfile_url, z.getfile_name, z.getfile_login, z.getfile_password, z.dos_id)).ToArray();
+            }
+        }
+    }
+}

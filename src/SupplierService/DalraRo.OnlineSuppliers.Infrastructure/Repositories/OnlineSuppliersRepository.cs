@@ -1,0 +1,48 @@
+using SelroTro.MotoDB;
+using OnlineSuppliers.Structures.Interfaces;
+using OnlineSuppliers.Structures.Models;
+using System.Data;
+using Dapper;
+using System.Linq;
+using System.Data.Odbc;
+
+namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
+{
+    public class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
+    {
+        public OnlineSupplierDBO GetSupplier(int contrctorId)
+        {
+            var sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, 
+                                    d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, d.skladaj_zamowienie, 
+                                    d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet,
+                                    d.dostawa_online_adresy, dos_id, d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
+                                FROM mbiz.kontrahent as k 
+                                JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id
+                                JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id
+                                WHERE d.kontr_id = " + contrctorId;
+            using (var conn = new SVDBManager().GetConnectionPostG())
+            {
+                var Suppliers = conn.Query(sql).Select(z => new OnlineSupplierDBO(
+                    z.kontr_id,
+                    z.interfejs_id,
+                    z.nazwa,
+                    z.skrot,
+                    z.nazwa_interfejsu,
+                    (z.aktywny == "T") ? true : false,
+                    (z.sprawdzaj_stan_cene == "T") ? true : false,
+                    (z.pobierz_dokumenty == "T") ? true : false,
+                    (z.skladaj_zamowienie == "T") ? true : false,
+                    (z.skladaj_zamowienia_automatycznie == "T") ? true : false,
+                    z.zamowienia_automatyczne_priorytet,
+                    z.dostawa_online_adresy,
+                    z.getfile_url,
+                    z.getfile_name,
+                    z.getfile_login,
+                    z.getfile_password,
+                    z.dos_id
+                )).SingleOrDefault();
+                return Suppliers;
+            }
+        }
+    }
+}
