@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
 {
-    public class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
+    public partial class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
     {
         public OnlineSupplierDBO[] GetListOfProvidersByActionPermission(int permissionType)
         {

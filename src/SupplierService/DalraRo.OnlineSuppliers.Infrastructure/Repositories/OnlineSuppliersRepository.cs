@@ -8,7 +8,7 @@ using System.Data.Odbc;
 
 namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
 {
-    public class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
+    public partial class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
     {
         public OnlineSupplierDBO GetSupplier(int contrctorId)
         {
