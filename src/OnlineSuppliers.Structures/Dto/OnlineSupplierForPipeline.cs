@@ -1,0 +1,8 @@
+namespace OnlineSuppliers.Structures.Dto
+{
+    public class OnlineSupplierForPipeline
+    {
+        public int ContractorId { get; set; }
+        public int OrderPriority { get; set; }
+    }
+}
