@@ -1,0 +1,7 @@
+namespace SelroTro.MotoDB.MessagesLog
+{
+    public enum Modules
+    {
+        OnlineSuppliers,
+    }
+}
