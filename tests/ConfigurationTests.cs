@@ -32,6 +32,8 @@ namespace OnlineSuppliers.Tests
             var selroTro = JsonNode.Parse(configuration.GetSupplierConfigurationForContractor(1302));
             Assert.Equal(("ws1", "ws2", "F1", "M1", "P1", "1302"), (Text(selroTro, "WS1"), Text(selroTro, "WS2"), Text(selroTro, "Fiks"),
                 Text(selroTro, "Motonet"), Text(selroTro, "Pin"), Text(selroTro, "ContractorId")));
+            Db.Exec("UPDATE mbiz.dost_online_numery n SET glowne = 'N' FROM mbiz.dostawca_online d WHERE d.dos_id = n.dos_id AND d.kontr_id = 1302");
+            Assert.Null(configuration.GetSupplierConfigurationForContractor(1302));
         }
 
         [Fact]
