@@ -4,10 +4,10 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 bin=/usr/lib/postgresql/15/bin
 if [ ! -x "$bin/postgres" ]; then
-    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql-15
+    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
 fi
 data=$(mktemp -d)
-port=${PGPORT_TEST:-55432}
+port=55432
 chown postgres "$data"
 runuser -u postgres -- "$bin/initdb" -D "$data" -A trust -U postgres >/dev/null
 runuser -u postgres -- "$bin/pg_ctl" -D "$data" -l "$data/log" -w \
