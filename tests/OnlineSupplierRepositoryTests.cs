@@ -49,6 +49,7 @@ namespace OnlineSuppliers.Tests
             Db.Supplier(202, interfejsId: null);
 
             Assert.Equal(new[] { 201 }, Ids(repository.GetListOfSuppliers(), 201));
+            Assert.Equal("Interfejs1", repository.GetListOfSuppliers().Single(s => s.kontr_id == 201).nazwa_interfejsu);
         }
 
         [Fact]
@@ -57,9 +58,11 @@ namespace OnlineSuppliers.Tests
             var dosId = Db.Supplier(301, interfejsId: 3, priority: 4, json: @"{""WS1"": ""http://ws/301""}");
 
             var supplier = repository.GetSupplier(301);
-            Assert.Equal((dosId, 3, "K301", 4), (supplier.dos_id, supplier.interfejs_id, supplier.skrot, supplier.orderAutomaticallyPriority));
+            Assert.Equal((dosId, 3, "K301", 4, "Interfejs3"), (supplier.dos_id, supplier.interfejs_id, supplier.skrot,
+                supplier.orderAutomaticallyPriority, supplier.nazwa_interfejsu));
             Assert.Equal("http://ws/301", (string)JsonNode.Parse(supplier.connectionData)["WS1"]);
-            Assert.Equal(dosId, repository.GetSupplierByAbbreviation("K301").dos_id);
+            supplier = repository.GetSupplierByAbbreviation("K301");
+            Assert.Equal((dosId, "Interfejs3"), (supplier.dos_id, supplier.nazwa_interfejsu));
             Assert.Null(repository.GetSupplier(399));
             Assert.Null(repository.GetSupplierByAbbreviation("K399"));
         }
@@ -72,7 +75,9 @@ namespace OnlineSuppliers.Tests
             Db.Supplier(403);
             Db.Exec("INSERT INTO mbiz.df_artykul_mapowanie(kontr_id, art_id, symbol) VALUES (401, 4001, 'A'), (403, 4002, 'B')");
 
-            Assert.Equal(new[] { 401, 402 }, Ids(repository.GetListOfSuppliersByArticleMapping(new[] { 4001, 4003 }), 401));
+            var suppliers = repository.GetListOfSuppliersByArticleMapping(new[] { 4001, 4003 });
+            Assert.Equal(new[] { 401, 402 }, Ids(suppliers, 401));
+            Assert.Equal(new[] { "Interfejs1", "Interfejs8" }, suppliers.Where(s => s.kontr_id is 401 or 402).OrderBy(s => s.kontr_id).Select(s => s.nazwa_interfejsu));
         }
 
         [Fact]

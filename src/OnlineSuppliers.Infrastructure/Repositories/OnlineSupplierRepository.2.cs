@@ -13,7 +13,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
         public OnlineSupplierDBO[] GetListOfSuppliersByArticleMapping(int[] articlesId)
         {
             var articlesIdString = string.Join(",", articlesId);
-            string sql = $@"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
+            string sql = $@"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
                                     d.skladaj_zamowienie, d.dostawa_online_adresy, dos_id,
                                     d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet, dam.art_id, 
 									d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
@@ -23,7 +23,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
 								join mbiz.df_artykul_mapowanie dam on dam.kontr_id  = k.kontr_id
                                 WHERE d.interfejs_id IS NOT null and dam.art_id in (" + articlesIdString + @")
                                 union 
-                                select d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
+                                select d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
                                     d.skladaj_zamowienie, d.dostawa_online_adresy, dos_id,
                                     d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet, 0, 
 									d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password

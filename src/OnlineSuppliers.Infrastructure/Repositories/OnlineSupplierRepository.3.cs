@@ -10,7 +10,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
     {
         public OnlineSupplierDBO GetSupplierByAbbreviation(string abbreviation)
         {
-            var query = "SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, \r\n" +
+            var query = "SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, \r\n" +
                                     "                                    d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, d.skladaj_zamowienie, \r\n" +
                                     "                                    d.zamowienia_automatyczne_priorytet, d.skladaj_zamowienia_automatycznie,\r\n" +
                                     "                                    d.dostawa_online_adresy, dos_id, d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password\r\n" +

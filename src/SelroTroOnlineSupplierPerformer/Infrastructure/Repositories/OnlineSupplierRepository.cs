@@ -11,7 +11,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
     {
         public OnlineSupplierDBO[] GetListOfSuppliers()
         {
-            string sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
+            string sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, 
                                     d.skladaj_zamowienie, d.dostawa_online_adresy, dos_id,
                                     d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet,
 									d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password

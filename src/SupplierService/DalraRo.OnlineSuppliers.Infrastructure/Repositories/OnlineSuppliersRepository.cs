@@ -12,7 +12,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
     {
         public OnlineSupplierDBO GetSupplier(int contrctorId)
         {
-            var sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, 
+            var sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, 
                                     d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, d.skladaj_zamowienie, 
                                     d.skladaj_zamowienia_automatycznie, d.zamowienia_automatyczne_priorytet,
                                     d.dostawa_online_adresy, dos_id, d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
