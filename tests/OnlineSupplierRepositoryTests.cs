@@ -48,8 +48,9 @@ namespace OnlineSuppliers.Tests
             Db.Supplier(201, flags: "NNNNN");
             Db.Supplier(202, interfejsId: null);
 
-            Assert.Equal(new[] { 201 }, Ids(repository.GetListOfSuppliers(), 201));
-            Assert.Equal("Interfejs1", repository.GetListOfSuppliers().Single(s => s.kontr_id == 201).nazwa_interfejsu);
+            var suppliers = repository.GetListOfSuppliers();
+            Assert.Equal(new[] { 201 }, Ids(suppliers, 201));
+            Assert.Equal("Interfejs1", suppliers.Single(s => s.kontr_id == 201).nazwa_interfejsu);
         }
 
         [Fact]
