@@ -22,13 +22,13 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
 
             switch (permissionType)
             {
-                case 0:
+                case (int)ActionPermission.SprawdzajStanCene:
                     sql += " AND sprawdzaj_stan_cene = 'T'";
                     break;
-                case 1:
+                case (int)ActionPermission.PobierzDokumenty:
                     sql += " AND pobierz_dokumenty = 'T'";
                     break;
-                case 2:
+                case (int)ActionPermission.SkladajZamowienie:
                     sql += " AND skladaj_zamowienie = 'T'";
                     break;
             }
