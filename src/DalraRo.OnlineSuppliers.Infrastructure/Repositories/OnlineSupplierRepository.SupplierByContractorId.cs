@@ -10,7 +10,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
 {
     public partial class OnlineSupplierRepository : ISelroTroOnlineSupplierRepository
     {
-        public OnlineSupplierDBO GetSupplier(int contrctorId)
+        public OnlineSupplierDBO GetSupplier(int contractorId)
         {
             var sql = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, 
                                     d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, d.skladaj_zamowienie, 
@@ -19,7 +19,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
                                 FROM mbiz.kontrahent as k 
                                 JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id
                                 JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id
-                                WHERE d.kontr_id = " + contrctorId;
+                                WHERE d.kontr_id = " + contractorId;
             using (var conn = new SVDBManager().GetConnectionPostG())
             {
                 var Suppliers = conn.Query(sql).Select(z => new OnlineSupplierDBO(

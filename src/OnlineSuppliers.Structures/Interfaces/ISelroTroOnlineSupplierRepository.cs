@@ -8,7 +8,7 @@ namespace OnlineSuppliers.Structures.Interfaces
         OnlineSupplierDBO[] GetListOfSuppliersByActionPermission(int permissionType);
         OnlineSupplierDBO[] GetListOfProvidersByActionPermission(int permissionType);
         OnlineSupplierDBO[] GetListOfSuppliers();
-        OnlineSupplierDBO GetSupplier(int contrctorId);
+        OnlineSupplierDBO GetSupplier(int contractorId);
         OnlineSupplierDBO GetSupplierByAbbreviation(string abbreviation);
         OnlineSupplierDBO[] GetListOfSuppliersByArticleMapping(int[] articlesId);
         OnlineSupplier[] GetAllSelroTroOnlineSuppliers();
