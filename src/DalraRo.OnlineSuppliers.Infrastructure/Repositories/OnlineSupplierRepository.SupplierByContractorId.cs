@@ -22,7 +22,7 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
                                 WHERE d.kontr_id = " + contractorId;
             using (var conn = new SVDBManager().GetConnectionPostG())
             {
-                var Suppliers = conn.Query(sql).Select(z => new OnlineSupplierDBO(
+                return conn.Query(sql).Select(z => new OnlineSupplierDBO(
                     z.kontr_id,
                     z.interfejs_id,
                     z.nazwa,
@@ -41,7 +41,6 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
                     z.getfile_password,
                     z.dos_id
                 )).SingleOrDefault();
-                return Suppliers;
             }
         }
     }
