@@ -10,14 +10,14 @@ namespace DalraRo.OnlineSuppliers.Infrastructure.Repositories
     {
         public OnlineSupplierDBO GetSupplierByAbbreviation(string abbreviation)
         {
-            var query = "SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, \r\n" +
-                                    "                                    d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, d.skladaj_zamowienie, \r\n" +
-                                    "                                    d.zamowienia_automatyczne_priorytet, d.skladaj_zamowienia_automatycznie,\r\n" +
-                                    "                                    d.dostawa_online_adresy, dos_id, d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password\r\n" +
-                                "                                FROM mbiz.kontrahent as k \r\n" +
-                                "                                JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id \r\n" +
-                                "                                JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id \r\n" +
-                                "                                WHERE k.skrot = :abbreviation";
+            var query = @"SELECT d.kontr_id, d.interfejs_id, k.nazwa, k.skrot, doi.nazwa AS nazwa_interfejsu, 
+                                    d.aktywny, d.sprawdzaj_stan_cene, d.pobierz_dokumenty, d.skladaj_zamowienie, 
+                                    d.zamowienia_automatyczne_priorytet, d.skladaj_zamowienia_automatycznie,
+                                    d.dostawa_online_adresy, dos_id, d.getfile_url, d.getfile_name, d.getfile_login, d.getfile_password
+                                FROM mbiz.kontrahent as k 
+                                JOIN mbiz.dostawca_online as d ON k.kontr_id = d.kontr_id 
+                                JOIN mbiz.dostawca_online_interfejsy doi ON d.interfejs_id = doi.interfejs_id 
+                                WHERE k.skrot = :abbreviation";
 
             using (var con = new SVDBManager().GetConnectionPostG())
             {
