@@ -12,7 +12,7 @@ namespace OnlineSuppliers.Tests
         private readonly OnlineArticleRepository articles = new OnlineArticleRepository();
 
         [Fact]
-        public void Job18_ReadsASuppliersSymbolForOurArticle()
+        public void ReadsASuppliersSymbolForOurArticle()
         {
             Db.Exec("INSERT INTO mbiz.df_artykul_mapowanie VALUES (1801, 18001, 'SYM-1', 'MN-1'), (1802, 18001, 'SYM-2', 'MN-1')");
 
@@ -23,7 +23,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job19_ReadsOurArticle()
+        public void ReadsOurArticle()
         {
             Db.Exec("INSERT INTO mbiz.artykul VALUES (19001, 'Filtr oleju', 'PX-19001')");
             Db.Exec("INSERT INTO mbiz.df_artykul_mapowanie(kontr_id, art_id, symbol) VALUES (1901, 19001, 'S-19')");
@@ -36,7 +36,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job20_MapsASuppliersSymbolToOurArticle()
+        public void MapsASuppliersSymbolToOurArticle()
         {
             articles.SaveSupplierArticleIdMapping(2001, 20001, "S-20");
             Assert.Equal("S-20", articles.GetSupplierArticleId(2001, 20001));
@@ -50,7 +50,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job21_FindsInvoicesNotInTheDatabase()
+        public void FindsInvoicesNotInTheDatabase()
         {
             Db.Exec("INSERT INTO mbiz.dokument_sp VALUES (2101, 'FV/21/1'), (2102, 'FV/21/3')");
             var invoices = new OnlineInvoiceRepository();
@@ -61,7 +61,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job22_ListsActiveSupplierInterfaces()
+        public void ListsActiveSupplierInterfaces()
         {
             Db.Exec("INSERT INTO mbiz.dostawca_online_interfejsy VALUES (22, 'Stary', 'N')");
 
@@ -72,17 +72,17 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job23_LogsAnErrorUnderTheInterfaceNameAndMethod()
+        public void LogsAnErrorUnderTheInterfaceNameAndMethod()
         {
             ISupplierLogger logger = new SupplierDbLogger();
 
-            logger.LogError(3, "Job23Method", "timeout");
+            logger.LogError(3, "GetPrices", "timeout");
 
-            Assert.Equal("timeout", Db.Scalar<string>("SELECT opis FROM mbiz.log_bledow WHERE funkcja = 'Dostawca3-Job23Method'"));
+            Assert.Equal("timeout", Db.Scalar<string>("SELECT opis FROM mbiz.log_bledow WHERE funkcja = 'Dostawca3-GetPrices'"));
         }
 
         [Fact]
-        public void Job24_LogsARequestAndItsResponseOnOneRow()
+        public void LogsARequestAndItsResponseOnOneRow()
         {
             IMessageLogger logger = new SupplierMessageLogger();
 

@@ -22,7 +22,7 @@ namespace OnlineSuppliers.Tests
         private static string Text(JsonNode node, string name) => node[name]?.ToString();
 
         [Fact]
-        public void Job13_ReadsAContractorsConfigurationAsJson()
+        public void ReadsAContractorsConfigurationAsJson()
         {
             Db.Supplier(1301, json: @"{""WS1"": ""http://ws/1301"", ""Login"": ""x""}");
             SelroTroSupplier(1302);
@@ -37,7 +37,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job14_ReadsAContractorsConfigurationInABranch()
+        public void ReadsAContractorsConfigurationInABranch()
         {
             Db.Supplier(1401, json: @"{""WS1"": ""http://ws/1401"", ""Pin"": ""1234""}");
 
@@ -48,7 +48,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job14_SelroTroSupplierReadsItsMainNumbersInItsBranch()
+        public void SelroTroSupplierReadsItsMainNumbersInItsBranch()
         {
             SelroTroSupplier(1451);
 
@@ -60,7 +60,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job13_14_16_UnknownContractorHasNoConfiguration()
+        public void UnknownContractorHasNoConfiguration()
         {
             Assert.Null(configuration.GetSupplierConfigurationForContractor(1499));
             Assert.Equal("{}", configuration.GetSupplierConfiguration(1499, 1));
@@ -70,7 +70,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job15_ReadsAContractorsInterfaceId()
+        public void ReadsAContractorsInterfaceId()
         {
             Db.Supplier(1501, interfejsId: 7);
 
@@ -78,7 +78,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job16_ReadsAContractorsFileDownloadAccess()
+        public void ReadsAContractorsFileDownloadAccess()
         {
             Db.Supplier(1601);
             Db.Exec("UPDATE mbiz.dostawca_online SET getfile_url = 'ftp://f', getfile_name = 'ceny.csv', getfile_login = 'u', getfile_password = 'p' WHERE kontr_id = 1601");
@@ -87,7 +87,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job17_ListsSuppliersForTheOrderPipelineWithTheirPriority()
+        public void ListsSuppliersForTheOrderPipelineWithTheirPriority()
         {
             Db.Supplier(1701, priority: 4);
             Db.Supplier(1702, flags: "TTTTN", priority: 5);

@@ -15,7 +15,7 @@ namespace OnlineSuppliers.Tests
             suppliers.Select(s => s.kontr_id).Where(id => id >= from && id < from + 100).OrderBy(id => id).ToArray();
 
         [Fact]
-        public void Job01_ListsActiveSuppliersAllowedAnAction()
+        public void ListsActiveSuppliersAllowedAnAction()
         {
             Db.Supplier(101, interfejsId: 2, flags: "TTNNN");
             Db.Supplier(102, interfejsId: null);
@@ -26,7 +26,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job01_EachActionLeavesOutSuppliersWithoutItsFlagAndInactiveOnes()
+        public void EachActionLeavesOutSuppliersWithoutItsFlagAndInactiveOnes()
         {
             Db.Supplier(151, flags: "TTTTN");
             Db.Supplier(152, flags: "TNTTN");
@@ -43,7 +43,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job02_ListsAllSuppliersWithAnInterface()
+        public void ListsAllSuppliersWithAnInterface()
         {
             Db.Supplier(201, flags: "NNNNN");
             Db.Supplier(202, interfejsId: null);
@@ -54,7 +54,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job03_GetsOneSupplierByIdOrAbbreviation()
+        public void GetsOneSupplierByIdOrAbbreviation()
         {
             var dosId = Db.Supplier(301, interfejsId: 3, priority: 4, json: @"{""WS1"": ""http://ws/301""}");
 
@@ -69,7 +69,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job04_ListsSuppliersMappedToTheArticlesAndThoseOnInterface8()
+        public void ListsSuppliersMappedToTheArticlesAndThoseOnInterface8()
         {
             Db.Supplier(401);
             Db.Supplier(402, interfejsId: 8);
@@ -82,7 +82,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job05_ListsActiveSelroTroSuppliersWithTheirNumbersAndAddresses()
+        public void ListsActiveSelroTroSuppliersWithTheirNumbersAndAddresses()
         {
             Db.Supplier(501, interfejsId: null, mpf: "T");
             Db.Supplier(502, interfejsId: null, flags: "NNNNN", mpf: "T");
@@ -94,7 +94,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job06_MapsSupplierSymbolsToArticleIds()
+        public void MapsSupplierSymbolsToArticleIds()
         {
             Db.Exec("INSERT INTO mbiz.df_artykul_mapowanie(kontr_id, art_id, symbol) VALUES (601, 6001, 'S1'), (601, 6002, 'S2'), (602, 6003, 'S3')");
 
@@ -104,7 +104,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job07_InsertsASupplierWithItsConnectionData()
+        public void InsertsASupplierWithItsConnectionData()
         {
             Db.Exec("INSERT INTO mbiz.kontrahent(kontr_id, nazwa, skrot) VALUES (701, 'Nowy', 'N701')");
 
@@ -118,7 +118,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job08_UpdatesASupplier()
+        public void UpdatesASupplier()
         {
             Db.Supplier(801, flags: "TNNNN");
             var supplier = repository.GetSupplier(801);
@@ -137,7 +137,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job08_SavesPriorityAs0WhenAutomaticOrdersAreOff()
+        public void SavesPriorityAs0WhenAutomaticOrdersAreOff()
         {
             Db.Supplier(851, priority: 7);
             var supplier = repository.GetSupplier(851);
@@ -149,7 +149,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job09_SavesConnectionData()
+        public void SavesConnectionData()
         {
             Db.Supplier(901);
             Db.Supplier(902);
@@ -162,7 +162,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job10_TellsWhetherAContractorIsAnOnlineSupplier()
+        public void TellsWhetherAContractorIsAnOnlineSupplier()
         {
             Db.Supplier(1001);
 
@@ -171,7 +171,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job11_DeletesSuppliers()
+        public void DeletesSuppliers()
         {
             Db.Supplier(1101);
             Db.Supplier(1102);
@@ -184,7 +184,7 @@ namespace OnlineSuppliers.Tests
         }
 
         [Fact]
-        public void Job12_SynchronizesPrioritiesOfSuppliersWithAutomaticOrders()
+        public void SynchronizesPrioritiesOfSuppliersWithAutomaticOrders()
         {
             Db.Supplier(1201, priority: 1);
             Db.Supplier(1202, flags: "TTTTN", priority: 2);
